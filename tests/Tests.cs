@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using MyShortString;
+using PABCSystem_implementation______;
+using test;
+using Xunit;
+
+public class Tests
+{
+	[Fact]
+	public void ShortStringKeepsAnsiTextAndClipsLongText()
+	{
+		MyShortString5 s = "\u00e9\u00ff\u0080\u0000";
+		Assert.Equal(4, s.Length);
+		Assert.Equal("\u00e9\u00ff\u0080\u0000", s.ToString());
+		s = "abcdefg";
+		Assert.Equal(5, s.Length);
+		Assert.Equal("abcde", s.ToString());
+	}
+
+	[Fact]
+	public void RecordsConvertAndCompare()
+	{
+		var p=new PlainRecord { Head = 1, Text = "abcdefg", Tail = 2 };
+		var c=(ClippedRecord)p;
+		Assert.Equal("abcde", c.Text);
+		Assert.True((PlainRecord)c.ToR2() == (PlainRecord)c);
+		Assert.True((PlainRecord)(ShortStringRecord)p != p);
+		var e=new PlainRecord();
+		e.EnsureText();
+		Assert.True((PlainRecord)(ShortStringRecord)e == e);
+	}
+
+	[Fact]
+	public void DualFileReaderReadsBothFiles()
+	{
+		var a=Path.GetTempFileName();
+		var b=Path.GetTempFileName();
+		File.WriteAllBytes(a, new byte[] { 7, 8 });
+		File.WriteAllBytes(b, new byte[] { 9 });
+		var d=new DualFileReader { FirstStream = File.OpenRead(a), SecondStream = File.OpenRead(b) };
+		Assert.Equal(7, d.ReadFirst(0));
+		Assert.Equal(9, d.ReadSecond(0));
+		Assert.True(d.HasMoreFirst(1));
+		Assert.False(d.HasMoreSecond(1));
+		Assert.Equal(8, d.ReadFirst(1));
+		Assert.False(d.HasMoreFirst(2));
+		d.FirstStream.Close();
+		d.SecondStream.Close();
+	}
+
+	[Fact]
+	public void FuncConverterServesArrayConvertAll()
+	{
+		var a=Array.ConvertAll(new[] { 1, 2 }, new FuncConverter<int,string>(x => "n" + x).Convert);
+		Assert.Equal(new[] { "n1", "n2" }, a);
+	}
+}
