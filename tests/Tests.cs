@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using MyFileOfT;
 using MyShortString;
 using PABCSystem_implementation______;
 using test;
@@ -54,5 +55,23 @@ public class Tests
 	{
 		var a=Array.ConvertAll(new[] { 1, 2 }, new FuncConverter<int,string>(x => "n" + x).Convert);
 		Assert.Equal(new[] { "n1", "n2" }, a);
+	}
+
+	[Fact]
+	public void MyFileOfWritesAndReadsElements()
+	{
+		new MyFileOf<ShortStringRecord>().Close();
+		var name=Path.GetTempFileName();
+		var a=new[] { (ShortStringRecord)new PlainRecord { Head = 1, Text = "\u00e9xyz", Tail = 2 }, (ShortStringRecord)new PlainRecord { Head = 3, Text = "", Tail = 4 } };
+		var f=new MyFileOf<ShortStringRecord>();
+		f.Rewrite(name);
+		foreach (var x in a)
+			f.Write(x);
+		f.Close();
+		Assert.Equal(2 * 8, new FileInfo(name).Length);
+		f.Reset();
+		foreach (var x in a)
+			Assert.True((PlainRecord)f.Read() == (PlainRecord)x);
+		f.Close();
 	}
 }

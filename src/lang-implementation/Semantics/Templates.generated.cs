@@ -62,6 +62,23 @@ namespace MyFileOfT
 		{
 			Reader = new BinaryReader(DataFile.Open(FileMode.Open));
 		}
+		public void Write(T a)
+		{
+			var b=new byte[ElementSize];
+			var h=System.Runtime.InteropServices.GCHandle.Alloc(b, System.Runtime.InteropServices.GCHandleType.Pinned);
+			System.Runtime.InteropServices.Marshal.StructureToPtr(a, h.AddrOfPinnedObject(), false);
+			h.Free();
+			Writer.Write(b);
+		}
+		public T Read()
+		{
+			var b=new byte[ElementSize];
+			Reader.BaseStream.ReadExactly(b);
+			var h=System.Runtime.InteropServices.GCHandle.Alloc(b, System.Runtime.InteropServices.GCHandleType.Pinned);
+			var r=System.Runtime.InteropServices.Marshal.PtrToStructure<T>(h.AddrOfPinnedObject());
+			h.Free();
+			return r;
+		}
 		internal FileInfo DataFile;
 		internal BinaryWriter Writer;		internal static int ElementSize;
 		internal BinaryReader Reader;
