@@ -9,6 +9,19 @@ using Xunit;
 public class Tests
 {
 	[Fact]
+	public void ProgramChecksItsRecords()
+	{
+		var dir=Directory.CreateTempSubdirectory().FullName;
+		var old=Directory.GetCurrentDirectory();
+		var o=new StringWriter();
+		Directory.SetCurrentDirectory(dir);
+		Console.SetOut(o);
+		Program.Main();
+		Directory.SetCurrentDirectory(old);
+		Assert.Equal("Files equal: True\nRecords equal: True\n", o.ToString().Replace("\r", ""));
+	}
+
+	[Fact]
 	public void ShortStringKeepsAnsiTextAndClipsLongText()
 	{
 		MyShortString5 s = "\u00e9\u00ff\u0080\u0000";
