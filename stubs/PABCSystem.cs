@@ -19,7 +19,7 @@ namespace PABCSystem
 		// The one-byte code page is Latin-1: each code 0..255 is its own character.
 		public static char ChrAnsi(byte b)
 		{
-			return System.Text.Encoding.Latin1.GetString(new byte[] { b })[0];
+			return (char)b;
 		}
 		public static string ClipShortString(string s, int len)
 		{
