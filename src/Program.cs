@@ -12,7 +12,7 @@ namespace test
 			var a=PABCSystem.PABCSystem.ArrGen<PlainRecord>(20, i => PlainRecord.GetRandom());
 			var f=new MyFileOf<ShortStringRecord>();
 			f.Rewrite("records1.dat");
-			foreach (var x in Array.ConvertAll(a, new FuncConverter<PlainRecord,ShortStringRecord>(x => (ShortStringRecord)x).Convert))
+			foreach (var x in Array.ConvertAll(a, new FuncConverter<PlainRecord,ShortStringRecord>(p => (ShortStringRecord)p).Convert))
 				f.Write(x);
 			f.Close();
 			var g=new MyFileOf<ShortStringRecord>();
