@@ -38,6 +38,10 @@ public class Tests
 		var p=new PlainRecord { Head = 1, Text = "abcdefg", Tail = 2 };
 		var c=(ClippedRecord)p;
 		Assert.Equal("abcde", c.Text);
+		var h=c.PinText();
+		Assert.Same(c.Text, h.Target);
+		h.Free();
+		Assert.False(h.IsAllocated);
 		Assert.True((PlainRecord)c.ToR2() == (PlainRecord)c);
 		Assert.True((PlainRecord)(ShortStringRecord)p != p);
 		var e=new PlainRecord();

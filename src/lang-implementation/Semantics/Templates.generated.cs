@@ -179,9 +179,9 @@ namespace test
 			Text = a.Text;
 			Tail = a.Tail;
 		}
-		public void PinText()
+		public System.Runtime.InteropServices.GCHandle PinText()
 		{
-			System.Runtime.InteropServices.GCHandle.Alloc(Text, System.Runtime.InteropServices.GCHandleType.Pinned);
+			return System.Runtime.InteropServices.GCHandle.Alloc(Text, System.Runtime.InteropServices.GCHandleType.Pinned);
 		}
 		public static ClippedRecord GetRandom()
 		{
