@@ -187,7 +187,7 @@ namespace test
 		{
 			var r=new ClippedRecord();r.EnsureText();
 			r.Head = (byte)PABCSystem.PABCSystem.Random(256);
-			r.Text = PABCSystem.PABCSystem.ClipShortString(new string (PABCSystem.PABCSystem.ArrGen<char>(PABCSystem.PABCSystem.Random(5),RandomChar)),5);
+			r.Text = PABCSystem.PABCSystem.ClipShortString(new string (PABCSystem.PABCSystem.ArrGen<char>(PABCSystem.PABCSystem.Random(5),RandomChar)),MyShortString5.MaxLength);
 			r.Tail = (byte)PABCSystem.PABCSystem.Random(256);
 			return r;
 		}
@@ -243,7 +243,7 @@ namespace test
 		{
 			var b=new ClippedRecord();b.EnsureText();
 			b.Head = a.Head;
-			b.Text = PABCSystem.PABCSystem.ClipShortString(a.Text,5);
+			b.Text = PABCSystem.PABCSystem.ClipShortString(a.Text,MyShortString5.MaxLength);
 			b.Tail = a.Tail;
 			return b;
 		}
